@@ -3,7 +3,7 @@
 set -u
 cd "$(dirname "$0")/.."
 dotnet build -nologo -v q || exit 1
-exe=$PWD/bin/Debug/net48/Program.exe port=18080 proxy=http://127.0.0.1:18080 pass=0 fail=0
+exe=$PWD/bin/Debug/net48/Program.exe port=18080 proxy=http://127.0.0.1:$port pass=0 fail=0
 tmp=$(mktemp -d)
 python3 stubs/ranking_server.py $port > "$tmp/server.log" &
 server=$!
