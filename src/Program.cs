@@ -43,7 +43,7 @@ namespace BiEarth_Net
                 }
 
                 //ネットワーク接続
-                string url = "http://ranking.example/biearth-1/index.cgi?mode=write&ver=" + args[0] + "&stage=" + args[1] + "&score=" + args[2] + "&clearflag=" + args[3] + "&accesskey=" + args[4] + "&name=" + name;
+                string url = "http://ranking.example/biearth-1/index.cgi?mode=write&ver=" + WebUtility.UrlEncode(args[0]) + "&stage=" + WebUtility.UrlEncode(args[1]) + "&score=" + WebUtility.UrlEncode(args[2]) + "&clearflag=" + WebUtility.UrlEncode(args[3]) + "&accesskey=" + WebUtility.UrlEncode(args[4]) + "&name=" + WebUtility.UrlEncode(name);
 
                 WebClient wc = new WebClient();
 

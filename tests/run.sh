@@ -26,6 +26,9 @@ for score_rank in 5000:1 3000:2 9000:1 4000:3; do
   check "score ${score_rank%:*}" ${score_rank#*:} 1.0 1 ${score_rank%:*} 1 KEY
 done
 result "Shift_JIS name reaches the server" 4 "$(grep -c ' 山田太郎 rank' server.log)"
+setting True 'Tom & Jerry'
+check "name and key with &, + and space" 1 1.0 2 5000 1 K+Y
+result "name and key reach the server whole" 1 "$(grep -c ' K+Y Tom & Jerry rank' server.log)"
 
 setting False 山田太郎
 check "flag False gives -1" 255 1.0 1 5000 1 KEY
