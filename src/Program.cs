@@ -55,9 +55,7 @@ namespace BiEarth_Net
                         string posStr = sr.ReadLine();
 
                         // A non-numeric or missing line throws and is reported as -2.
-                        int pos = int.Parse(posStr);
-
-                        return pos;
+                        return int.Parse(posStr);
                     }
                 }
                 catch (System.Exception)
